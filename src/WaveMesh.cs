@@ -40,11 +40,11 @@ public class WaveMesh : MonoBehaviour {
 		// rotation is put back afterwards.
 		Quaternion rot = transform.rotation;
 		transform.rotation = Quaternion.identity;
-		Renderer particle = GetComponent<Renderer>();
-		width = particle.bounds.size.x;
-		height = particle.bounds.size.y;
+		Renderer renderer = GetComponent<Renderer>();
+		width = renderer.bounds.size.x;
+		height = renderer.bounds.size.y;
 		transform.rotation = rot;
-		particle.enabled = false;
+		renderer.enabled = false;
 		spriteRenderer = GetComponent<SpriteRenderer>();
 		// One point per unit of width times smooth, at least 2 so there is always one strip. For
 		// example, width 4 and smooth 1 give 5 points and 4 quads.
