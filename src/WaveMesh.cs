@@ -9,13 +9,13 @@ public enum WaveDirection {
 [System.Serializable]
 public class WaveMesh : MonoBehaviour {
 	
-	[RangeAttribute(0.1f,3.0f)]
+	[Range(0.1f,3.0f)]
 	public float amplitude = 0.2f;
-	[RangeAttribute(1,30)]
+	[Range(1,30)]
 	public float period = 6.0f;
-	[RangeAttribute(1,30)]
+	[Range(1,30)]
 	public float speed = 3.0f;
-	[RangeAttribute(0.2f,6)]
+	[Range(0.2f,6)]
 	public float smooth = 1.0f;
 	public WaveDirection direction = WaveDirection.right;
 	
