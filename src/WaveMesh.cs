@@ -114,13 +114,13 @@ public class WaveMesh : MonoBehaviour {
 			meshR.material.color = color;
 		}
 		// This equals amplitude, so wave crests sit exactly on the sprite's top edge.
-		var zero = Mathf.Sin(Mathf.PI/2) * amplitude;
+		var crest = Mathf.Sin(Mathf.PI/2) * amplitude;
 		// Negating the speed makes the phase travel toward higher point indices, which is
 		// rightward.
 		var speed = direction == WaveDirection.right ? -this.speed : this.speed;
 		var points = new Vector2[count];
 		for (var i = 0; i < count; i++) {
-			var y = Mathf.Sin(Time.time*speed+ i*Mathf.PI/period/smooth)*amplitude + height/2-zero;
+			var y = Mathf.Sin(Time.time*speed+ i*Mathf.PI/period/smooth)*amplitude + height/2-crest;
 			// Troughs are clamped so a large amplitude never drops the top below the bottom edge.
 			points[i] = new Vector2(i*width/(count-1)-width/2,Mathf.Max(y,-height/2));
 		}
