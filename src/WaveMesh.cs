@@ -91,7 +91,7 @@ public class WaveMesh : MonoBehaviour {
 			meshFilter.mesh = mesh;
 			var meshRenderer = meshObject.AddComponent<MeshRenderer>();
 			meshRenderer.material = spriteRenderer.material;
-			meshRenderer.material.color = (spriteRenderer.color);
+			meshRenderer.material.color = spriteRenderer.color;
 		} else {
 			meshObject.GetComponent<MeshFilter>().mesh = mesh;
 		}
